@@ -39,7 +39,6 @@ namespace UnityEngine {
 	public struct Plane {
 		Vector3 normal, point;
 		public Plane (Vector3 inNormal, Vector3 inPoint) { normal = inNormal; point = inPoint; }
-		// false when the ray runs parallel or away
 		public bool Raycast (Ray ray, out float enter) {
 			float along = N.Vector3.Dot(normal.N, ray.direction.N);
 			enter = along == 0 ? 0 : N.Vector3.Dot(normal.N, (point - ray.origin).N) / along;
@@ -111,18 +110,17 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		Vector3 offset;
-		Transform parentTransform;
 		public Quaternion rotation = Quaternion.identity;
-		Vector3 origin => parentTransform?.position ?? default;
+		Vector3 origin => parent?.position ?? default;
 		public Vector3 position {
 			get => origin + offset;
 			set => offset = value - origin;
 		}
 		public Transform parent {
-			get => parentTransform;
-			set { var world = position; parentTransform = value; position = world; }
+			get;
+			set { var world = position; field = value; position = world; }
 		}
-		public Transform Find (string childName) => GameObject.All<Transform>().FirstOrDefault(t => t.parentTransform == this && t.gameObject.name == childName);
+		public Transform Find (string childName) => GameObject.All<Transform>().FirstOrDefault(t => t.parent == this && t.gameObject.name == childName);
 		public Vector3 TransformDirection (Vector3 direction) => rotation * direction;
 	}
 
@@ -170,9 +168,10 @@ namespace UnityEngine {
 		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance) {
 			var d = N.Vector3.Normalize(direction.N);
 			return GameObject.All<Collider>().Any(c => {
+				var p = c.transform.position.N - origin.N;
 				var half = c.half + new N.Vector3(0.01f);
-				var a = (c.transform.position.N - half - origin.N) / d;
-				var b = (c.transform.position.N + half - origin.N) / d;
+				var a = (p - half) / d;
+				var b = (p + half) / d;
 				var near = N.Vector3.Min(a, b);
 				var far = N.Vector3.Max(a, b);
 				float enter = Math.Max(near.X, Math.Max(near.Y, near.Z));
@@ -204,7 +203,6 @@ namespace UnityEngine {
 			}
 		}
 
-		// enabled colliders of other objects overlapping a
 		static List<Collider> Overlapping (Collider a, bool triggers) => GameObject.All<Collider>().Where(b =>
 			b.enabled && b.isTrigger == triggers && b.gameObject != a.gameObject && !ignored.Contains((a, b)) && Overlap(a, b)).ToList();
 
@@ -214,7 +212,6 @@ namespace UnityEngine {
 		}
 	}
 
-	// Runs the scripts and the physics
 	public static class Engine {
 		static HashSet<MonoBehaviour> started = new();
 
@@ -226,10 +223,10 @@ namespace UnityEngine {
 			Send(scripts, "Update");
 		}
 
-		// Calls a script's method by name and logs what it throws
+		// Calls a script's private method and logs what it throws
 		internal static void Send (IEnumerable<Component> components, string message, params object[] args) {
-			foreach (var script in components.OfType<MonoBehaviour>().ToList())
-				try { script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, args); }
+			foreach (var script in components.OfType<MonoBehaviour>())
+				try { script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(script, args); }
 				catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
 		}
 	}
