@@ -199,6 +199,7 @@ namespace UnityEngine {
 				if (hit) Engine.Send(scripts, "OnCollisionStay", new Collision());
 				var triggers = Overlapping(body.collider, true);
 				foreach (var trigger in triggers.Except(body.triggers)) Engine.Send(scripts, "OnTriggerEnter", trigger);
+				foreach (var trigger in body.triggers.Except(triggers)) Engine.Send(scripts, "OnTriggerExit", trigger);
 				body.triggers = triggers;
 			}
 		}

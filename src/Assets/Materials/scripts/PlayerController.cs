@@ -63,7 +63,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		
 		
-		if (Input.GetButtonDown("Use") && isPlayerHoldingItem == false && canPickUpItems == true) {
+		if (Input.GetButtonDown("Use") && isPlayerHoldingItem == false && canPickUpItems == true && itemNearPlayer != null) {
 			PickUpItem(itemNearPlayer);
 	 	}
 		
@@ -100,14 +100,22 @@ public class PlayerController : MonoBehaviour {
 			canJump = false;
 		}
 		else {
-			canJump = true;
+			canJump = Physics.Raycast(gameObject.transform.position, floor, 1.0f);
 		}
 		
 	}
 	
 	void OnTriggerEnter (Collider trigger) { //object with Item script attached
-		itemNearPlayer = trigger.gameObject.transform.parent.gameObject;
+		if (trigger.transform.parent != null && trigger.transform.parent.gameObject.GetComponent<Item>() != null) {
+			itemNearPlayer = trigger.gameObject.transform.parent.gameObject;
+		}
 	
+	}
+	
+	void OnTriggerExit (Collider trigger) { //walked away from the item
+		if (itemNearPlayer != null && trigger.transform.parent == itemNearPlayer.transform) {
+			itemNearPlayer = null;
+		}
 	}
 	
 	public void PickUpItem (GameObject item) {
