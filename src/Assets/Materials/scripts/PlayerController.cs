@@ -87,6 +87,7 @@ public class PlayerController : MonoBehaviour {
 	void OnCollisionStay (Collision collision) {
 		 //Determine if close to the ground
 	 	grounded = true;
+		canJump = false; //until the floor is found
 		
 		//Floor checking
 		Vector3 floor = gameObject.transform.TransformDirection(-Vector3.up); //define downwards raycast
@@ -96,18 +97,19 @@ public class PlayerController : MonoBehaviour {
 		
 		//Wall checking
 		Vector3 wall = gameObject.transform.TransformDirection(Vector3.forward); //define forward raycast
-		if (Physics.Raycast(gameObject.transform.position, wall, 0.5f)) {
+		if (!canJump || Physics.Raycast(gameObject.transform.position, wall, 0.5f)) {
 			canJump = false;
 		}
 		else {
-			canJump = Physics.Raycast(gameObject.transform.position, floor, 1.0f);
+			canJump = true;
 		}
 		
 	}
 	
 	void OnTriggerEnter (Collider trigger) { //object with Item script attached
-		if (trigger.transform.parent != null && trigger.transform.parent.gameObject.GetComponent<Item>() != null) {
-			itemNearPlayer = trigger.gameObject.transform.parent.gameObject;
+		Transform parent = trigger.transform.parent;
+		if (parent != null && parent.gameObject.GetComponent<Item>() != null) {
+			itemNearPlayer = parent.gameObject;
 		}
 	
 	}
