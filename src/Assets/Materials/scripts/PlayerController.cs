@@ -33,28 +33,28 @@ public class PlayerController : MonoBehaviour {
 		if (grounded) { //If our character is currently touching something
 			// Calculate how fast player should be moving based on character's forward
 		  // and side movement axes.
-		  Vector3 velocityChange = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
-		  velocityChange = transform.TransformDirection(velocityChange); //Convert movementSpeed variable to actual velocity
+		  Vector3 targetVelocity = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
+		  targetVelocity = transform.TransformDirection(targetVelocity); //Convert movementSpeed variable to actual velocity
 		  if (Input.GetButton("Walk")) {
-			  velocityChange *= playerSpeedWalk;
+			  targetVelocity *= playerSpeedWalk;
 		  }
 		  else if (Input.GetButton("Run")) {
-			  velocityChange *= playerSpeedRun;
+			  targetVelocity *= playerSpeedRun;
 		  }
 		  else {
-			  velocityChange *= playerSpeed; 
+			  targetVelocity *= playerSpeed; 
 		  }// Keep initial velocity
 		  Vector3 velocity = rigidbody.velocity;
 	 
-	 		Vector3 velocityChange2 = (velocityChange - velocity);
+	 		Vector3 velocityChange = (targetVelocity - velocity);
 	 
 		  // Limit velocity change to players max velocity
-		  velocityChange2.x = Mathf.Clamp(velocityChange2.x, -maxVelocityChange, maxVelocityChange);
-		  velocityChange2.z = Mathf.Clamp(velocityChange2.z, -maxVelocityChange, maxVelocityChange);
-		  velocityChange2.y = 0;
+		  velocityChange.x = Mathf.Clamp(velocityChange.x, -maxVelocityChange, maxVelocityChange);
+		  velocityChange.z = Mathf.Clamp(velocityChange.z, -maxVelocityChange, maxVelocityChange);
+		  velocityChange.y = 0;
 		 
 		  //Add the new calculated velocity change to the players current velocity to create the new velocity
-		  rigidbody.AddForce(velocityChange2, ForceMode.VelocityChange);
+		  rigidbody.AddForce(velocityChange, ForceMode.VelocityChange);
 		  
 		  if (canJump && Input.GetButtonDown("Jump")) // The player can jump if they are touching the ground
 		   {  //Apply jump force vertically to the player
