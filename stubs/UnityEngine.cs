@@ -85,7 +85,6 @@ namespace UnityEngine {
 		public string name, tag;
 		public Transform transform;
 		public GameObject (string name) { this.name = name; all.Add(this); transform = AddComponent<Transform>(); }
-		public GameObject gameObject => this;
 		public Collider collider => GetComponent<Collider>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public T GetComponent<T> () where T : Component => components.OfType<T>().FirstOrDefault();

@@ -123,10 +123,10 @@ public class PlayerController : MonoBehaviour {
 	public void PickUpItem (GameObject item) {
 		itemInHands = item;
 		 //player should be able to move around the item they are holding without running into it 
-		 Physics.IgnoreCollision(playerCollider, item.gameObject.GetComponent<BoxCollider>().collider, true);
+		 Physics.IgnoreCollision(playerCollider, item.GetComponent<BoxCollider>(), true);
 
 		 //make the player not be able to pick up any more items
-		 ((SphereCollider) item.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>()).enabled = false;
+		 item.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>().enabled = false;
 		
 		 item.transform.parent = hands.transform;
 		 //set to kinematic to prevent lag
@@ -141,11 +141,11 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	public void DropItem (GameObject item) {
-		 Physics.IgnoreCollision(playerCollider, item.gameObject.GetComponent<BoxCollider>().collider, false);
+		 Physics.IgnoreCollision(playerCollider, item.GetComponent<BoxCollider>(), false);
 
 		 item.rigidbody.isKinematic = false;
 		 item.transform.parent = worldObject.transform;
-		 ((SphereCollider) item.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>()).enabled = true;
+		 item.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>().enabled = true;
 		
 		 canPickUpItems = true;
 		 isPlayerHoldingItem = false;
